@@ -106,12 +106,12 @@ namespace UnityEngine
         // A destroyed script gets no more calls.
         void Schedule(double due, string method, float every) => Engine.timers.Add((due, () =>
         {
-            if (this != null && every > 0)
-            {
-                Schedule(due + every, method, every);
-            }
             if (this != null)
             {
+                if (every > 0)
+                {
+                    Schedule(due + every, method, every);
+                }
                 Call(method);
             }
         }));
