@@ -83,7 +83,6 @@ public static class Game
         }
     }
 
-    // A button can be pressed only while it shows.
     static void Press(Buttons button, Action onClick)
     {
         if (button.gameObject.activeSelf)
@@ -114,7 +113,6 @@ public static class Game
 
     public static int Count<T>() where T : Object => Object.FindObjectsOfType<T>().Length;
 
-    // One line of what the screen shows.
     static string Screen() => $"{gm.goldText.text} | {gm.damageText.text} | {gm.timeText.text} | enemy {gm.enemySlider.value}/{gm.enemySlider.maxValue}"
         + $" | prices: attack {attack.buttonAddCostText.text}, team {team.buttonAddCostText.text}, time {moreTime.buttonAddCostText.text}"
         + $" | balls {Count<ElectroBall>()}, teammates {Count<Teammate>()}, bullets {Count<TeamBullets>()}"

@@ -10,6 +10,7 @@ public class Enemy : MonoBehaviour
     private GameManager gm;
     private Animator animation;
     private Hero hero;
+    private bool dead;
 
 
     void Start()
@@ -45,8 +46,9 @@ public class Enemy : MonoBehaviour
             gm.enemySlider.value = enemyHp;
         }
         // Runs even when damage was skipped, so an enemy already at zero still dies here.
-        if (enemyHp <= 0)
+        if (enemyHp <= 0 && !dead)
         {
+            dead = true;
             gm.defeatedEnemy++;
             gm.GoldDropFromEnemy(goldDrop);
             Destroy(gameObject);

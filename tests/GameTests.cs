@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 using static Game;
@@ -43,7 +42,9 @@ public class GameTests
     {
         Enemy first = enemy;
         first.enemyHp = 1;
-        Click();
+        first.gameObject.SendMessage("OnMouseDown");
+        first.EnemyBeingAttacked(1);
+        Engine.Frame(0);
         Assert.True(first == null);
         Assert.Equal(1, gm.defeatedEnemy);
         Assert.Equal(first.goldDrop, gm.playerGold);
@@ -146,11 +147,9 @@ public class GameTests
     public void ExitQuits()
     {
         bool quit = false;
-        Action onQuit = () => quit = true;
-        Application.quitting += onQuit;
+        Application.quitting += () => quit = true;
         Command("esc");
         Command("exit");
-        Application.quitting -= onQuit;
         Assert.True(quit);
     }
 }
