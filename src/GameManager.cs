@@ -59,9 +59,9 @@ public class GameManager : MonoBehaviour
 
     public void GoldDropFromEnemy(int gold)
     {
-        GameObject gold2 = Instantiate(goldPrefab);
-        gold2.transform.position = spawnPoint.position;
-        Destroy(gold2, 0.6f);
+        GameObject goldDrop = Instantiate(goldPrefab);
+        goldDrop.transform.position = spawnPoint.position;
+        Destroy(goldDrop, 0.6f);
 
         playerGold += gold;
 
