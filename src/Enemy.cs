@@ -8,7 +8,7 @@ public class Enemy : MonoBehaviour
     public int enemyMaxHp;
     public int goldDrop;
     private GameManager gm;
-    private Animator animation;
+    private Animator animator;
     private Hero hero;
     private bool dead;
 
@@ -19,7 +19,7 @@ public class Enemy : MonoBehaviour
         gm = FindObjectOfType<GameManager>();
         gm.enemySlider.maxValue = enemyMaxHp;
         gm.enemySlider.value = enemyHp;
-        animation = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
         hero = FindObjectOfType<Hero>();
     }
 
@@ -41,7 +41,7 @@ public class Enemy : MonoBehaviour
     {
         if (gm.electroBallCount < 6)
         {
-            animation.SetTrigger("SetDamage");
+            animator.SetTrigger("SetDamage");
             enemyHp -= damage;
             gm.enemySlider.value = enemyHp;
         }
