@@ -74,8 +74,7 @@ public class GameManager : MonoBehaviour
         // a kill.
         if(enemyCount == 1 || enemyCount == 0)
         {
-            int enemySpawn = Random.Range(0, enemies.Length);
-            GameObject newEnemy = Instantiate(enemies[enemySpawn]);
+            GameObject newEnemy = Instantiate(enemies[Random.Range(0, enemies.Length)]);
             newEnemy.transform.position = spawnPoint.position;
         }
     }
